@@ -1,0 +1,5 @@
+public enum ButtonType {
+	Music,
+	Sound,
+	Push
+}

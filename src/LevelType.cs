@@ -1,0 +1,10 @@
+public enum LevelType {
+	Normal,
+	TimeLevel,
+	ClearGlass,
+	ClearObject,
+	FallObject,
+	SpecialObject,
+	ScoreLevel = Normal,
+	NormalMove = Normal
+}

@@ -1,0 +1,10 @@
+public enum PropItemType {
+	MaxLife,
+	SuperAngle,
+	FullLife,
+	DestoryOne,
+	Universal,
+	Rearrange,
+	AddMove,
+	AddTime
+}

@@ -1,0 +1,6 @@
+public enum PropType {
+	DestoryOne,
+	Universal,
+	Rearrange,
+	AddMove
+}
