@@ -30,6 +30,8 @@ public class IAPManager : MonoBehaviour
 		
 		string key = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
 		GoogleIAB.init( key );
+		GoogleIAB.purchaseSucceededEvent += PurchasedIAPSuccessful;
+		GoogleIAB.purchaseFailedEvent += error => PurchasedIAPFailed(false);
 	
 	}
 	

@@ -24,18 +24,23 @@ public class PushManager : MonoBehaviour {
 
     public void PushNotification(long tick)
     {
+        if (SaveData.OpenPush == 1)
+            Add(LanguageManager.GetText("pushaction"), LanguageManager.GetText("pushlivesfull"), new System.DateTime(tick));
     }
 
     public void BonusNotification()
     {
+        if (SaveData.OpenPush == 1)
+            Add(LanguageManager.GetText("pushaction"), LanguageManager.GetText("pushbonus"), System.DateTime.Now.AddDays(1));
     }
 
     public bool Add(string alterAction, string alterBody, System.DateTime fireDate)
     {
-        return false;
+        return DeviceNotifications.Schedule(alterAction, alterBody, fireDate) != null;
     }
 
     public void Clear()
     {
+        DeviceNotifications.CancelAll();
     }
 }
