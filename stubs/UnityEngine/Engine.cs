@@ -111,11 +111,13 @@ namespace UnityEngine
 		public bool mute;
 		public float volume = 1f;
 		public bool isPlaying;
+		internal bool played;
 
+		/// <summary>Heard at the end of the frame, unless muted by then.</summary>
 		public void Play()
 		{
 			isPlaying = true;
-			if (!mute) EngineHost.Heard.Add(name);
+			played = true;
 		}
 
 		public void Stop() { isPlaying = false; }

@@ -106,7 +106,18 @@ namespace UnityEngine
 				}
 			}
 			keysHeld.Clear();
+			CollectHeard();
 			if (pendingScene != null) LoadScene(pendingScene);
+		}
+
+		static void CollectHeard()
+		{
+			foreach (GameObject r in Roots()) {
+				foreach (AudioSource a in r.GetComponentsInChildren<AudioSource>(true)) {
+					if (a.played && !a.mute) Heard.Add(a.name);
+					a.played = false;
+				}
+			}
 		}
 
 		static void RunInvokes()

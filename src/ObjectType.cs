@@ -1,0 +1,6 @@
+public enum ObjectType {
+	Color,
+	Key,
+	Universal,
+	Stone
+}
