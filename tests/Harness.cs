@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -20,18 +22,45 @@ namespace Tests
 			Relaunch();
 		}
 
+		static Dictionary<FieldInfo, object> firstValues;
+
 		/// <summary>As if the process started again: every static of the game back to its first value, nothing live.</summary>
 		protected void Relaunch()
 		{
 			EngineHost.Reset();
+			if (firstValues == null) {
+				firstValues = new Dictionary<FieldInfo, object>();
+				foreach (FieldInfo f in GameStatics()) firstValues[f] = Copy(f.GetValue(null));
+			}
+			foreach (KeyValuePair<FieldInfo, object> kv in firstValues) {
+				object value = Copy(kv.Value);
+				if (!kv.Key.IsInitOnly) {
+					kv.Key.SetValue(null, value);
+				} else if (value is IList) {
+					IList list = (IList)kv.Key.GetValue(null);
+					list.Clear();
+					foreach (object o in (IList)value) list.Add(o);
+				}
+			}
+			UnityEngine.Random.InitState(7);
+		}
+
+		static IEnumerable<FieldInfo> GameStatics()
+		{
 			foreach (Type t in typeof(GameManager).Assembly.GetTypes()) {
 				if (t.Namespace == "UnityEngine" || t.IsDefined(typeof(CompilerGeneratedAttribute)) || t.ContainsGenericParameters) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+					if (!f.IsLiteral) yield return f;
 				}
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
 			}
-			UnityEngine.Random.InitState(7);
+		}
+
+		/// <summary>Arrays and collections are copied, so a test's changes don't reach the first values.</summary>
+		static object Copy(object value)
+		{
+			if (value is Array) return ((Array)value).Clone();
+			if (value is IEnumerable && !(value is string) && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+			return value;
 		}
 
 		protected static void Run(float seconds) { EngineHost.Run(seconds); }
@@ -56,6 +85,16 @@ namespace Tests
 			Assert.Empty(EngineHost.Errors);
 			EngineHost.Reset();
 			File.Delete(SavePath);
+		}
+
+		/// <summary>Runs every type initializer of the game again, as Relaunch means to: on .NET 10,
+		/// TypeInitializer.Invoke leaves a type that has run its initializer as it is.</summary>
+		protected static void RunInitializers()
+		{
+			foreach (Type t in typeof(GameManager).Assembly.GetTypes()) {
+				if (t.Namespace == "UnityEngine" || t.IsDefined(typeof(CompilerGeneratedAttribute)) || t.ContainsGenericParameters || t.TypeInitializer == null) continue;
+				((Action)Activator.CreateInstance(typeof(Action), null, t.TypeInitializer.MethodHandle.GetFunctionPointer()))();
+			}
 		}
 	}
 }
