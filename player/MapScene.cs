@@ -13,7 +13,7 @@ namespace Player {
 			m.LifeLabel = Label(go, "LifeLabel");
 			m.TimeLabel = Label(go, "TimeLabel");
 			m.GoldLabel = Label(go, "GoldLabel");
-			m.PlayerAvatar = Obj(go, "PlayerAvatar");
+			m.PlayerAvatar = Label(go, "PlayerAvatar", "avatar").gameObject;
 			m.BlockTouch = Obj(go, "BlockTouch", false);
 			m.DiscountLabel = Label(go, "DiscountLabel", "sale", false).gameObject;
 
@@ -43,7 +43,7 @@ namespace Player {
 			for (int i = 1; i <= 2; i++) {
 				MapDot d = Button(go, "Dot" + i, null, "GoThisMap").AddComponent<MapDot>();
 				d.dotNum = i;
-				d.highLight = Obj(d.gameObject, "HighLight", false);
+				d.highLight = Label(d.gameObject, "HighLight", "here", false).gameObject;
 				d.MapList = m.MapList;
 				d.MapLevelGroup = groups[i - 1];
 			}
@@ -161,18 +161,18 @@ namespace Player {
 			chain.AddComponent<TweenPosition>();
 			chain.AddComponent<TweenScale>();
 			chain.AddComponent<TweenAlpha>();
-			GameObject lk = Obj(lv, "lock");
+			GameObject lk = Label(lv, "lock", "locked").gameObject;
 			lk.AddComponent<TweenRotation>();
 			lk.AddComponent<TweenScale>();
 			lk.AddComponent<TweenAlpha>();
 			MapLevel ml = lv.AddComponent<MapLevel>();
 			ml.levelNo = n;
-			ml.HaloDot = Obj(lv, "HaloDot", false);
+			ml.HaloDot = Label(lv, "HaloDot", "next", false).gameObject;
 			ml.RoadDot = new GameObject[n % 10 == 1 ? 0 : 3];
 			for (int i = 0; i < ml.RoadDot.Length; i++) {
 				ml.RoadDot[i] = Obj(lv, "RoadDot" + i);
 				Obj(ml.RoadDot[i], "emptydot");
-				Obj(ml.RoadDot[i], "dot", false);
+				Label(ml.RoadDot[i], "dot", "dot", false);
 			}
 		}
 	}
