@@ -537,6 +537,7 @@ public class MapManager : MonoBehaviour {
 	public void CloseUsePropPanel()
 	{
 		UseLifePropPanel.SetActive (false);
+		foreach (UIButtonTween t in AddLifeButton.GetComponents<UIButtonTween>()) t.enabled = true;
 	}
 
 	public void CloseLevelFinishPanel()

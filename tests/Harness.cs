@@ -86,15 +86,5 @@ namespace Tests
 			EngineHost.Reset();
 			File.Delete(SavePath);
 		}
-
-		/// <summary>Runs every type initializer of the game again, as Relaunch means to: on .NET 10,
-		/// TypeInitializer.Invoke leaves a type that has run its initializer as it is.</summary>
-		protected static void RunInitializers()
-		{
-			foreach (Type t in typeof(GameManager).Assembly.GetTypes()) {
-				if (t.Namespace == "UnityEngine" || t.IsDefined(typeof(CompilerGeneratedAttribute)) || t.ContainsGenericParameters || t.TypeInitializer == null) continue;
-				((Action)Activator.CreateInstance(typeof(Action), null, t.TypeInitializer.MethodHandle.GetFunctionPointer()))();
-			}
-		}
 	}
 }
