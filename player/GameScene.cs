@@ -86,7 +86,7 @@ namespace Player {
 			Button(ui, "ShopButton", ui, "ShowShop");
 
 			gm.WarnningPanel = Panel("WarnningPanel");
-			gm.WarnningPanel.AddComponent<WarnningPanel>().WarnningText = Label(gm.WarnningPanel, "Text");
+			gm.WarnningPanel.AddComponent<WarnningPanel>().WarnningText = Text(gm.WarnningPanel, "Text", "nomoremoves");
 
 			gm.SettingPanel = Settings();
 			gm.PausePanel = Panel("PausePanel", "pause");

@@ -612,6 +612,7 @@ public class GameOperations : MonoBehaviour
 		}
 		if (!IsMovePossible ()) {
 			gm.isBusy = true;
+			gm.WarnningPanel.SetActive (true);
 			ColumnManager.instance.ReArrange ();
 			return;
 		}

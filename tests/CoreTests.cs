@@ -80,6 +80,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ABoardWithNoMoveWarnsAndIsReshuffled()
+		{
+			StartLevel(0);
+			SetBoard();
+			Assert.False(GameOperations.instance.IsMovePossible());
+			GameOperations.instance.Invoke("CheckBoardState", 0);
+			EngineHost.Step();
+			Assert.True(Gm.WarnningPanel.activeSelf);
+			Assert.True(GameOperations.instance.IsMovePossible());
+			Run(2);
+			Assert.False(Gm.WarnningPanel.activeSelf);
+			Assert.False(Gm.IsGamePause());
+		}
+
+		[Fact]
 		public void TheHammerRemovesOnePieceAndOneHammer()
 		{
 			StartLevel(0);
@@ -189,9 +204,8 @@ namespace Tests
 		// Spends the moves or the time if asked, then runs until the level ends.
 		static void RunOut(bool spend)
 		{
-			if (!spend) { }
-			else if (LevelStructure.instance.levelType == LevelType.TimeLevel) Gm.AddTime(-LevelStructure.instance.LevelTime);
-			else
+			if (spend && LevelStructure.instance.levelType == LevelType.TimeLevel) Gm.AddTime(-LevelStructure.instance.LevelTime);
+			else if (spend)
 				for (int i = 0; i < LevelStructure.instance.LevelMoves; i++) Gm.ReduceMove();
 			for (int i = 0; i < 3600 && !Gm.WinPanel.activeSelf && !Gm.LosePanel.activeSelf; i++) EngineHost.Step();
 			Run(1);
