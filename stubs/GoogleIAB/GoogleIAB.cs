@@ -1,6 +1,4 @@
 // Stand-in for the GoogleIAB billing plug-in: answers every purchase unpaid through purchaseFailedEvent; a test alone may set AnswerPaid to answer paid through purchaseSucceededEvent.
-using System.Collections.Generic;
-
 public class GoogleIAB
 {
 	// Only a test sets this: then every purchase is answered paid.
@@ -11,10 +9,6 @@ public class GoogleIAB
 	// Raised with the failure's reason when a purchase is not paid.
 	public static event System.Action<string> purchaseFailedEvent;
 
-	// Product ids asked for by queryInventory, and the purchases made, in order (for tests).
-	public static List<string> Inventory = new List<string>();
-	public static List<string> Purchases = new List<string>();
-
 	public static void init(string publicKey)
 	{
 		UnityEngine.Debug.Log("Billing: init");
@@ -22,8 +16,6 @@ public class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		Inventory.Clear();
-		Inventory.AddRange(skus);
 		UnityEngine.Debug.Log("Billing: inventory of " + skus.Length + " products");
 	}
 
@@ -34,7 +26,6 @@ public class GoogleIAB
 
 	public static void purchaseProduct(string sku)
 	{
-		Purchases.Add(sku);
 		if(AnswerPaid) {
 			UnityEngine.Debug.Log("Billing: purchase of " + sku + " paid");
 			if(purchaseSucceededEvent != null)

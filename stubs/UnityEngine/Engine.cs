@@ -6,15 +6,14 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape, Return, Space }
+	public enum KeyCode { None, Escape }
 
-	public enum SystemLanguage { English, Russian, Chinese }
+	public enum SystemLanguage { English, Russian }
 
 	public static class Application
 	{
 		public static int targetFrameRate;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static string loadedLevelName { get { return EngineHost.SceneName; } }
 
 		/// <summary>The scene loads at the end of the frame.</summary>
 		public static void LoadLevel(string name) { EngineHost.pendingScene = name; }
@@ -52,7 +51,6 @@ namespace UnityEngine
 	{
 		public static Action<string> Output = Console.WriteLine;
 		public static void Log(object message) { Output("" + message); }
-		public static void LogWarning(object message) { Output("Warning: " + message); }
 		public static void LogError(object message) { Output("Error: " + message); }
 	}
 
@@ -85,7 +83,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { object v; return Values().TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetInt(string key, int value) { Values()[key] = value; Save(); }
 		public static void SetString(string key, string value) { Values()[key] = value; Save(); }
-		public static void DeleteAll() { Values().Clear(); Save(); }
 
 		public static void Save()
 		{
@@ -110,17 +107,11 @@ namespace UnityEngine
 	{
 		public bool mute;
 		public float volume = 1f;
-		public bool isPlaying;
 		internal bool played;
 
-		/// <summary>Heard at the end of the frame, unless muted by then.</summary>
-		public void Play()
-		{
-			isPlaying = true;
-			played = true;
-		}
-
-		public void Stop() { isPlaying = false; }
+		/// <summary>Heard at the end of the frame, unless muted or stopped by then.</summary>
+		public void Play() { played = true; }
+		public void Stop() { played = false; }
 	}
 
 	public class Animator : Behaviour { }

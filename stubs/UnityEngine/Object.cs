@@ -51,8 +51,6 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
 		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
 			GameObject go = new GameObject(source.name, false);
@@ -248,7 +246,6 @@ namespace UnityEngine
 		public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName)); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Value == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.Value == methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -257,7 +254,7 @@ namespace UnityEngine
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition;
-		public Vector3 localScale = Vector3.one;
+		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Vector3 localEulerAngles;
 
 		public Transform parent {
@@ -293,7 +290,6 @@ namespace UnityEngine
 			get { return Quaternion.Euler(localEulerAngles); }
 			set { localEulerAngles = value.euler; }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
 		public Transform FindChild(string childName)
 		{
@@ -315,7 +311,6 @@ namespace UnityEngine
 		public int GetChildCount() { return children.Count; }
 		public int childCount { get { return children.Count; } }
 		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-		public void Translate(Vector3 v) { localPosition += v; }
 		public void Rotate(float x, float y, float z) { localEulerAngles += new Vector3(x, y, z); }
 	}
 }
