@@ -65,6 +65,7 @@ namespace Player {
 				if (w.Length != 2 || w[1] != "escape") break;
 				EngineHost.Press(KeyCode.Escape);
 				EngineHost.Step();
+				EngineHost.Step();	// a panel the key opened starts its labels
 				return "pressed escape";
 			case "wait":
 				float s;
