@@ -87,8 +87,9 @@ namespace UnityEngine
 			keysHeld.Clear();
 			keysHeld.UnionWith(keysNext);
 			keysNext.Clear();
+			// One walk a frame: what is made during the frame takes part from the next one.
 			List<Behaviour> all = new List<Behaviour>();
-			foreach (GameObject r in Roots()) CollectActive(r, all);
+			foreach (GameObject r in Roots()) all.AddRange(r.GetComponentsInChildren<Behaviour>(true));
 			foreach (Behaviour b in all) {
 				if (b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.IsLive) {
 					b.started = true;
@@ -98,7 +99,7 @@ namespace UnityEngine
 			foreach (Behaviour b in all) {
 				if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy && b.gameObject.IsLive) Call(b, "Update", null);
 			}
-			RunInvokes();
+			RunInvokes(all);
 			for (int i = 0; i < destroyQueue.Count; i++) {
 				if (destroyQueue[i].Key <= Time.time) {
 					DestroyNow(destroyQueue[i].Value);
@@ -106,26 +107,26 @@ namespace UnityEngine
 				}
 			}
 			keysHeld.Clear();
-			CollectHeard();
+			CollectHeard(all);
 			if (pendingScene != null) LoadScene(pendingScene);
 		}
 
-		static void CollectHeard()
+		static void CollectHeard(List<Behaviour> all)
 		{
-			foreach (GameObject r in Roots()) {
-				foreach (AudioSource a in r.GetComponentsInChildren<AudioSource>(true)) {
-					if (a.played && !a.mute) Heard.Add(a.name);
-					a.played = false;
-				}
+			foreach (Behaviour b in all) {
+				AudioSource a = b as AudioSource;
+				if (a == null) continue;
+				if (a.played && !a.mute) Heard.Add(a.name);
+				a.played = false;
 			}
 		}
 
-		static void RunInvokes()
+		static void RunInvokes(List<Behaviour> all)
 		{
 			List<KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>> due = new List<KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>>();
-			List<MonoBehaviour> all = new List<MonoBehaviour>();
-			foreach (GameObject r in Roots()) foreach (MonoBehaviour m in r.GetComponentsInChildren<MonoBehaviour>(true)) all.Add(m);
-			foreach (MonoBehaviour m in all) {
+			foreach (Behaviour b in all) {
+				MonoBehaviour m = b as MonoBehaviour;
+				if (m == null) continue;
 				foreach (KeyValuePair<float, string> i in m.invokes) {
 					if (i.Key <= Time.time + 0.0001f) due.Add(new KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>(i.Key, new KeyValuePair<MonoBehaviour, string>(m, i.Value)));
 				}
@@ -135,13 +136,6 @@ namespace UnityEngine
 			foreach (KeyValuePair<float, KeyValuePair<MonoBehaviour, string>> d in due) {
 				if (!d.Value.Key.destroyed) Call(d.Value.Key, d.Value.Value, null);
 			}
-		}
-
-		static void CollectActive(GameObject go, List<Behaviour> list)
-		{
-			if (!go.activeSelf) return;
-			foreach (Component c in go.components) if (c is Behaviour) list.Add((Behaviour)c);
-			foreach (Transform child in go.transform.children.ToArray()) CollectActive(child.gameObject, list);
 		}
 
 		/// <summary>Drops every object and pending action, for a fresh start in the same process.</summary>
