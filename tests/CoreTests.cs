@@ -14,8 +14,7 @@ namespace Tests
 		// Logo, Loading, then level 1 on a fresh save; another level is then loaded into GameScene.
 		static void StartLevel(int index)
 		{
-			Player.Scenes.Register();
-			EngineHost.LoadScene("Logo");
+			Boot();
 			for (int i = 0; i < 900 && (EngineHost.SceneName != "GameScene" || Gm.IsGamePause()); i++) EngineHost.Step();
 			if (index > 0) {
 				SaveData.CurrentLevel = index;

@@ -63,6 +63,13 @@ namespace Tests
 			return value;
 		}
 
+		/// <summary>The start: its scenes registered, the Logo scene loaded.</summary>
+		protected static void Boot()
+		{
+			Player.Scenes.Register();
+			EngineHost.LoadScene("Logo");
+		}
+
 		protected static void Run(float seconds) { EngineHost.Run(seconds); }
 
 		protected static GameObject Find(string path)

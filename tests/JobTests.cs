@@ -22,8 +22,7 @@ namespace Tests
 
 		protected static void Launch()
 		{
-			Player.Scenes.Register();
-			EngineHost.LoadScene("Logo");
+			Boot();
 			Run(3);
 		}
 
@@ -79,8 +78,7 @@ namespace Tests
 		[Fact]
 		public void Job01_TheLogoThenLevel1OnTheFirstRunAndTheMapOnLaterRuns()
 		{
-			Player.Scenes.Register();
-			EngineHost.LoadScene("Logo");
+			Boot();
 			Run(0.5f);
 			Assert.Contains("LogoSound", EngineHost.Heard);
 			Shown("Logo/LogoTexture");
