@@ -85,6 +85,7 @@ namespace Tests
 			Run(0.7f);
 			Shown("Logo/LogoTexture", false);
 			Until("Loading");
+			Assert.Equal("Loading...", Text("Loading/Label"));
 			Until("GameScene");
 			Run(0.5f);
 			Assert.Equal("Reach 1200 points in 15 moves.", Text("LevelDesPanel/Text"));
@@ -156,7 +157,9 @@ namespace Tests
 			Shown("LosePanel", false);
 			Assert.Equal("5", Text("UI/MovesLabel"));
 			Assert.Equal(41, SaveData.GetGolds());
+			Gm.AddScore(100);
 			RunOutOfMoves();
+			Assert.Equal("Score: 100", Text("LosePanel/Score"));
 			Click("LosePanel/Retry");
 			Until("GameScene");
 			Run(3);

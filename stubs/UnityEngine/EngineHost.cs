@@ -72,6 +72,8 @@ namespace UnityEngine
 				building = false;
 			}
 			foreach (GameObject r in roots.GetRange(first, roots.Count - first)) Activate(r);
+			// As the engine does, the loaded scene has run its Start before it is first drawn.
+			Start(Behaviours());
 		}
 
 		public static void Run(float seconds)
@@ -88,14 +90,8 @@ namespace UnityEngine
 			keysHeld.UnionWith(keysNext);
 			keysNext.Clear();
 			// One walk a frame: what is made during the frame takes part from the next one.
-			List<Behaviour> all = new List<Behaviour>();
-			foreach (GameObject r in Roots()) all.AddRange(r.GetComponentsInChildren<Behaviour>(true));
-			foreach (Behaviour b in all) {
-				if (b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.IsLive) {
-					b.started = true;
-					Call(b, "Start", null);
-				}
-			}
+			List<Behaviour> all = Behaviours();
+			Start(all);
 			foreach (Behaviour b in all) {
 				if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy && b.gameObject.IsLive) Call(b, "Update", null);
 			}
@@ -109,6 +105,23 @@ namespace UnityEngine
 			keysHeld.Clear();
 			CollectHeard(all);
 			if (pendingScene != null) LoadScene(pendingScene);
+		}
+
+		static List<Behaviour> Behaviours()
+		{
+			List<Behaviour> all = new List<Behaviour>();
+			foreach (GameObject r in Roots()) all.AddRange(r.GetComponentsInChildren<Behaviour>(true));
+			return all;
+		}
+
+		static void Start(List<Behaviour> all)
+		{
+			foreach (Behaviour b in all) {
+				if (b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy && b.gameObject.IsLive) {
+					b.started = true;
+					Call(b, "Start", null);
+				}
+			}
 		}
 
 		static void CollectHeard(List<Behaviour> all)
