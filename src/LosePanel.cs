@@ -8,7 +8,6 @@ public class LosePanel : MonoBehaviour {
 	
 	void Awake(){
 		TitleText.text = LanguageManager.GetText("level") + " " + (SaveData.CurrentLevel+1);
-		ScoreText.text = LanguageManager.GetText("score") +" "+ GameManager.instance.GetScore();
 		if(LevelStructure.instance.levelType == LevelType.ScoreLevel ||
 		   LevelStructure.instance.levelType == LevelType.TimeLevel){
 			FailedText.text = LanguageManager.GetText("scorefail");
@@ -25,6 +24,7 @@ public class LosePanel : MonoBehaviour {
 	}
 
 	void OnEnable(){
+		ScoreText.text = LanguageManager.GetText("score") +" "+ GameManager.instance.GetScore();
 		SoundFxManager.instance.StopBGMusic ();
 		SoundFxManager.instance.PlayLoseLevelSound ();
 	}
