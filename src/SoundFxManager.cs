@@ -99,6 +99,7 @@ public class SoundFxManager : MonoBehaviour
 		tickSound.mute = ismute;
 		electricZapSound.mute = ismute;
 		wrongMoveSound.mute = ismute;
+		columnFallSound.mute = ismute;
 
 		NBSound1.mute = ismute;
 		NBSound2.mute = ismute;
