@@ -31,7 +31,9 @@ namespace Player {
 			m.HaveHeartLabel = new UILabel[2];
 			for (int i = 0; i < 2; i++) {
 				GameObject l = Obj(m.MapList, "Lock" + (i + 2));
-				l.AddComponent<Animator>().enabled = false;
+				Animator unlock = l.AddComponent<Animator>();
+				unlock.enabled = false;
+				unlock.endsHidden = true;
 				m.LockMapObject[i] = l;
 				m.HaveHeart[i] = Obj(l, "HaveHeart");
 				m.HaveHeartLabel[i] = Label(m.HaveHeart[i], "Stars");
@@ -157,14 +159,18 @@ namespace Player {
 			Obj(bg, "EmptyBackground");
 			Label(b, "LevelLabel", "", false);
 			Obj(lv, "Avatar");
+			// The lock's tweens start switched off; its fade ends with the lock gone.
 			GameObject chain = Obj(lv, "chain");
-			chain.AddComponent<TweenPosition>();
-			chain.AddComponent<TweenScale>();
-			chain.AddComponent<TweenAlpha>();
+			chain.AddComponent<TweenPosition>().enabled = false;
+			chain.AddComponent<TweenScale>().enabled = false;
 			GameObject lk = Label(lv, "lock", "locked").gameObject;
-			lk.AddComponent<TweenRotation>();
-			lk.AddComponent<TweenScale>();
-			lk.AddComponent<TweenAlpha>();
+			lk.AddComponent<TweenRotation>().enabled = false;
+			lk.AddComponent<TweenScale>().enabled = false;
+			foreach (GameObject part in new GameObject[] { chain, lk }) {
+				TweenAlpha fade = part.AddComponent<TweenAlpha>();
+				fade.to = 0;
+				fade.enabled = false;
+			}
 			MapLevel ml = lv.AddComponent<MapLevel>();
 			ml.levelNo = n;
 			ml.HaloDot = Label(lv, "HaloDot", "next", false).gameObject;

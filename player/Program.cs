@@ -106,7 +106,7 @@ namespace Player {
 			if ((box == null || box.enabled) && (t.GetComponent<UIButtonMessage>() != null || t.GetComponent<UIButtonTween>() != null)) buttons.Add(path);
 			if (t.name.EndsWith("Panel") || t.GetComponent<UIPanel>() != null) panels.Add(path);
 			UILabel l = t.GetComponent<UILabel>();
-			if (l != null) labels.Add(path + ": " + l.text);
+			if (l != null && l.color.a > 0) labels.Add(path + ": " + l.text);
 			for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), path + "/" + t.GetChild(i).name, panels, labels, buttons);
 		}
 	}

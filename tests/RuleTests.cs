@@ -98,6 +98,7 @@ namespace Tests
 			Assert.Equal("50", Text("Map/GoldLabel"));
 			Assert.Equal(1, PlayerPrefs.GetInt("PassMap"));
 			Assert.True(Find(Level(11)).GetComponent<BoxCollider>().enabled);
+			Shown("MapList/Lock2", false);
 		}
 	}
 }

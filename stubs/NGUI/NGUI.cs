@@ -1,5 +1,5 @@
 // Stand-in for the NGUI plug-in: labels, buttons whose click sends a message or toggles a panel, clipped and draggable
-// panels, and the tween components that the scripts switch on and off (they animate nothing here).
+// panels, and the tween components that the scripts switch on and off (a fade ends at once; the others animate nothing here).
 using UnityEngine;
 
 public class UILabel : MonoBehaviour
@@ -59,5 +59,15 @@ public class SpringPanel : MonoBehaviour
 public class UITweener : MonoBehaviour { }
 public class TweenScale : UITweener { }
 public class TweenPosition : UITweener { }
-public class TweenAlpha : UITweener { }
+/// <summary>Switched on, the fade ends at once: its label takes the alpha the tween goes to.</summary>
+public class TweenAlpha : UITweener
+{
+	public float to = 1f;
+
+	void OnEnable()
+	{
+		UILabel label = GetComponent<UILabel>();
+		if (label != null) label.color.a = to;
+	}
+}
 public class TweenRotation : UITweener { }

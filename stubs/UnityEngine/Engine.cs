@@ -114,7 +114,13 @@ namespace UnityEngine
 		public void Stop() { played = false; }
 	}
 
-	public class Animator : Behaviour { }
+	/// <summary>Switched on, plays its clip to the end at once: a clip that ends with its object gone hides it.</summary>
+	public class Animator : Behaviour
+	{
+		internal bool endsHidden;
+
+		void OnEnable() { if (endsHidden) gameObject.SetActive(false); }
+	}
 
 	public class Collider : Component
 	{
