@@ -516,8 +516,8 @@ public class GameOperations : MonoBehaviour
 			if (item != null && item.objectType == ObjectType.Key) {
 				column.playingObjectsScriptList [bottom] = null;
 				item.Dest ();
-				gm.keyCreated--;
 				gm.ReduceKey ();		// invokes AssignNeighbours, which lets the board fall again
+				gm.keyCreated--;
 				keyTaken = true;
 			}
 		}
@@ -525,14 +525,8 @@ public class GameOperations : MonoBehaviour
 			return;
 
 		JustAssignNeighbours ();
-		List<PlayingObject> seeds = new List<PlayingObject> ();
-		List<Made> made = new List<Made> ();
-		FindMatches (seeds, made);
-		if (seeds.Count > 0) {
-			BrustTimes++;
-			Burst (seeds, made);
+		if (BurstLines ())
 			return;
-		}
 		if (gm.levelEnd && gm.beginSpecial && BurstSpecials ())
 			return;
 
@@ -543,6 +537,23 @@ public class GameOperations : MonoBehaviour
 			gm.ReduceMove ();
 		}
 		CheckBoardState ();
+	}
+
+	/// <summary>
+	/// The lines that stand on the board burst, as a cascade; false when there are none.
+	/// </summary>
+	private bool BurstLines ()
+	{
+		List<PlayingObject> seeds = new List<PlayingObject> ();
+		List<Made> made = new List<Made> ();
+		FindMatches (seeds, made);
+		if (seeds.Count == 0)
+			return false;
+		working = true;
+		GameManager.instance.isBusy = true;
+		BrustTimes++;
+		Burst (seeds, made);
+		return true;
 	}
 
 	/// <summary>
@@ -587,8 +598,8 @@ public class GameOperations : MonoBehaviour
 	#region Board state
 
 	/// <summary>
-	/// Once the board settles: the level's end, a reshuffle when no move is left, or input again
-	/// with a hint after a while.
+	/// Once the board settles: the level's end, the lines a reshuffle left standing, a reshuffle when
+	/// no move is left, or input again with a hint after a while.
 	/// </summary>
 	void CheckBoardState ()
 	{
@@ -610,6 +621,8 @@ public class GameOperations : MonoBehaviour
 			}
 			return;
 		}
+		if (BurstLines ())
+			return;
 		if (!IsMovePossible ()) {
 			gm.isBusy = true;
 			gm.WarnningPanel.SetActive (true);

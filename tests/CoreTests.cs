@@ -43,12 +43,14 @@ namespace Tests
 			}
 		}
 
-		static List<PlayingObject> Colour(int colour)
+		static List<PlayingObject> Colour(int colour) { return Pieces(ObjectType.Color, colour); }
+
+		static List<PlayingObject> Pieces(ObjectType type, int colour = 0)
 		{
 			List<PlayingObject> list = new List<PlayingObject>();
 			for (int c = 0; c < ColumnManager.instance.gameColumns.Length; c++)
 				for (int r = 0; r < LevelStructure.instance.numberOfRows; r++)
-					if (At(c, r) != null && At(c, r).objectType == ObjectType.Color && At(c, r).colour == colour) list.Add(At(c, r));
+					if (At(c, r) != null && At(c, r).objectType == type && At(c, r).colour == colour) list.Add(At(c, r));
 			return list;
 		}
 
@@ -91,6 +93,12 @@ namespace Tests
 			Run(2);
 			Assert.False(Gm.WarnningPanel.activeSelf);
 			Assert.False(Gm.IsGamePause());
+			// Lines that a reshuffle left standing burst before a move is looked for.
+			SetBoard("111");
+			List<PlayingObject> line = Colour(1);
+			GameOperations.instance.Invoke("CheckBoardState", 0);
+			Run(2);
+			Gone(line);
 		}
 
 		[Fact]
@@ -146,10 +154,11 @@ namespace Tests
 		{
 			StartLevel(6);
 			Assert.Equal(LevelType.FallObject, LevelStructure.instance.levelType);
-			SetBoard("", "", "", "", "K.1", "11");
+			SetBoard("......K", "", "", "", "K.1", "11");
 			Player.Board.Drag(2, 4, 2, 5);
 			Run(3);
 			Assert.Equal(1, LevelStructure.instance.objectCount[0]);
+			Assert.Single(Pieces(ObjectType.Key));
 			Assert.True(Gm.GetScore() >= 1500);
 		}
 
