@@ -62,6 +62,10 @@ public class Logo : MonoBehaviour {
 	}
 
 	void GetConfig(){
+		int version;
+		if (int.TryParse(Umeng.Analytics.GetConfigParamForKey("AppStoreVersion"), out version)) {
+			GameUtility.AppStoreVersion = version;
+		}
 	}
 
 	// Update is called once per frame

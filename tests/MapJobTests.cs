@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using AdService;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
@@ -31,6 +33,7 @@ namespace Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("PassMap"));
 			Assert.True(Find(Level(11)).GetComponent<BoxCollider>().enabled);
 			Assert.True(Find("MapList/Lock2").GetComponent<Animator>().enabled);
+			Shown("MapList/Lock2", false);
 			Assert.Equal("Level 11", Text("StartPanel/Title"));
 		}
 
@@ -56,6 +59,7 @@ namespace Tests
 			Play(1);
 			Assert.True(SoundFxManager.instance.BG[SoundFxManager.instance.BGMusciIndex].mute);
 			Assert.True(SoundFxManager.instance.AddMoveSound.mute);
+			Assert.True(SoundFxManager.instance.columnFallSound.mute);
 			Assert.Empty(DeviceNotifications.Scheduled);
 		}
 
@@ -90,12 +94,26 @@ namespace Tests
 			Shown("Map/RateAppButton", false);
 			Assert.Equal("61", Text("Map/GoldLabel"));
 			Relaunch();
-			GameUtility.AppStoreVersion = SaveData.GAME_VERSION + 1; // as the store would report a newer version
-			Launch();
-			Shown("UpdateBonusPanel", false);
-			Shown("Map/RateAppButton", false);
-			Click("UpdatePanel/Update");
-			Shown("UpdatePanel", false);
+			string config = SavePath + ".config";
+			File.WriteAllText(config, "AppStoreVersion=1001\n");
+			Environment.SetEnvironmentVariable("GAME_CONFIG", config);
+			List<string> log = new List<string>();
+			Debug.Output = log.Add;
+			try {
+				Launch();
+				Shown("UpdateBonusPanel", false);
+				Shown("Map/RateAppButton", false);
+				Click("UpdatePanel/Update");
+				Shown("UpdatePanel", false);
+				Assert.Contains(log, l => l.StartsWith("Open URL: itms-apps://itunes.apple.com/app/"));
+				Play(1);
+				Quit();
+				Shown("UpdatePanel", false);
+			} finally {
+				Environment.SetEnvironmentVariable("GAME_CONFIG", null);
+				Debug.Output = Console.WriteLine;
+				File.Delete(config);
+			}
 		}
 
 		[Fact]
@@ -159,6 +177,8 @@ namespace Tests
 			Assert.True(Gm.bannerView2.IsShown); // the win banner of job 17
 			Click("WinPanel/Next");
 			Until("GameMap");
+			Run(3);
+			Assert.Equal(0, Find("MapList/Map1/Level2/lock").GetComponent<UILabel>().color.a);
 			Relaunch();
 			Launch();
 			Assert.Equal("5", Text("Map/LifeLabel"));

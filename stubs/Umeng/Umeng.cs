@@ -1,5 +1,8 @@
-// Stand-in for the Umeng analytics and online-configuration SDK: records and prints each event it is given; no online configuration is reachable.
+// Stand-in for the Umeng analytics and online-configuration SDK: records and prints each event it is given; the online
+// configuration answers from the file of key=value lines that the environment variable GAME_CONFIG names.
+using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace Umeng
 {
@@ -19,15 +22,28 @@ namespace Umeng
 			Record("Start " + channelId);
 		}
 
+		static Dictionary<string, string> config = new Dictionary<string, string>();
+
 		public static void UpdateOnlineConfig()
 		{
-			Record("UpdateOnlineConfig (no online configuration reachable)");
+			string path = Environment.GetEnvironmentVariable("GAME_CONFIG");
+			config.Clear();
+			if (string.IsNullOrEmpty(path) || !File.Exists(path)) {
+				Record("UpdateOnlineConfig (no online configuration reachable)");
+				return;
+			}
+			foreach (string line in File.ReadAllLines(path)) {
+				int eq = line.IndexOf('=');
+				if (eq > 0) config[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
+			}
+			Record("UpdateOnlineConfig from " + path);
 		}
 
-		// No online configuration is reachable, so no key has a value.
+		// A key the configuration doesn't hold has no value.
 		public static string GetConfigParamForKey(string key)
 		{
-			return "";
+			string value;
+			return config.TryGetValue(key, out value) ? value : "";
 		}
 
 		public static bool IsJailBroken()
