@@ -311,7 +311,7 @@ public class GameManager : MonoBehaviour
 	private bool isContinueLevel=false;
 	
 	void Update (){
-		if(Input.GetKey(KeyCode.Escape)){
+		if(Input.GetKeyDown(KeyCode.Escape)){
 			OnBackButtonPressed();
 		}
 		if(isPauseGame) {
@@ -688,7 +688,11 @@ public class GameManager : MonoBehaviour
 		//Below porition for Admbo Ad showing.
 		if(GameUtility.ShowLoseAdmobAD)
 		{
-			bannerView.Show();
+			if(isContinueLevel) {	// ContinueLevel destroyed the banner: a new one shows once loaded
+				RequestLoseBanner();
+			} else {
+				bannerView.Show();
+			}
 		}		
 		if(ChartBoostManager.instance != null && ChartBoostManager.instance.hasCacheInPlay) {
 		}

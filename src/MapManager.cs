@@ -194,7 +194,7 @@ public class MapManager : MonoBehaviour {
         {
             UpdatePanel.SetActive(true);
             GameUtility.hasShowUpdatePanel = true;
-        }else if(SaveData.GetVersion() < SaveData.GAME_VERSION)
+        }else if(GameUtility.AppStoreVersion <= SaveData.GAME_VERSION && SaveData.GetVersion() < SaveData.GAME_VERSION)
         {
             //添加常规的奖励
             UpdateBonusPanel.SetActive(true);
@@ -432,9 +432,9 @@ public class MapManager : MonoBehaviour {
             checkTime = 0;
         }
 
-        // GetKey stays true while the key is held. OnBackButtonPressed's 0.5 s gate keeps one
-        // press from toggling several panels.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only in the frame the key goes down, so one press, however long it is
+        // held, closes one panel.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             OnBackButtonPressed();
         }

@@ -487,7 +487,7 @@ public class SaveData : MonoBehaviour {
 		}
 		PlayerPrefs.SetString("FillAllTime", fillAllLifeTime.ToString());
 		
-		if(GetLives()<=0){
+		if(GetLives()<=0 && PushManager.instance != null){
 			PushManager.instance.PushNotification(fillAllLifeTime);
 		}else if(PushManager.instance != null){
 			PushManager.instance.Clear();

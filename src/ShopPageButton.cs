@@ -19,6 +19,7 @@ public class ShopPageButton : MonoBehaviour {
 			GameUtility.EnterBuyProp = false;
 		}else{
 			currentPage=0;
+			ShopPanel.instance.TitleLabel.text = LanguageManager.GetText("shop");
 		}
 	}
 	

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,17 @@ namespace Tests
 			Relaunch();
 			new GameObject("SaveData").AddComponent<SaveData>();
 			Assert.Equal(75, SaveData.GetGolds());
+		}
+
+		[Fact]
+		public void TheLastLifeIsSpentWhereNoPushManagerIsLoaded()
+		{
+			PlayerPrefs.SetString("FillAllTime", DateTime.Now.AddSeconds(4 * 1800 - 10).Ticks.ToString());
+			new GameObject("GameUtility").AddComponent<GameUtility>();
+			new GameObject("SaveData").AddComponent<SaveData>();
+			Assert.Equal(1, SaveData.GetLives());
+			SaveData.AddOneFillTime();
+			Assert.Equal(0, SaveData.GetLives());
 		}
 	}
 }

@@ -29,7 +29,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKey(KeyCode key) { return EngineHost.keysHeld.Contains(key); }
+		// A press lasts one frame (EngineHost.Press), so a key held is one that went down this frame.
+		public static bool GetKeyDown(KeyCode key) { return EngineHost.keysHeld.Contains(key); }
 	}
 
 	public static class Random
