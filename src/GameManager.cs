@@ -110,7 +110,7 @@ public class GameManager : MonoBehaviour
 		if(FontManager.instance == null) {
 			LanguageManager.LoadLanguageFile(Language.English);
 		}
-		if((float)Screen.height/(float)Screen.width >1.7f ) {
+		if((float)Screen.height/Screen.width >1.7f ) {
 			IsIPhone5 = true;
 		}
 	}
@@ -143,8 +143,8 @@ public class GameManager : MonoBehaviour
 		float targetX = 0.56f;
 		
 		float targetLength = 0.60f;
-		float star1Px = (float)LevelStructure.instance.ScoreStar1/(float)LevelStructure.instance.ScoreStar3*targetLength;
-		float star2Px = (float)LevelStructure.instance.ScoreStar2/(float)LevelStructure.instance.ScoreStar3*targetLength;
+		float star1Px = (float)LevelStructure.instance.ScoreStar1/LevelStructure.instance.ScoreStar3*targetLength;
+		float star2Px = (float)LevelStructure.instance.ScoreStar2/LevelStructure.instance.ScoreStar3*targetLength;
 		
 		GameObject StarBar = (GameObject)Instantiate(GamePrefabs.instance.StarBarPrefab, new Vector3(0.27f,StarBarY,-0.5f), Quaternion.identity);
 		
@@ -413,7 +413,7 @@ public class GameManager : MonoBehaviour
 		if(LevelStructure.instance.levelType != LevelType.TimeLevel && !levelEnd && moveRemain <= 0 && !isBusy) {
 				LevelEnd();
 		}
-		float currentScore = (float)score/(float)LevelStructure.instance.ScoreStar3;
+		float currentScore = (float)score/LevelStructure.instance.ScoreStar3;
 		if(currentScore > 1.0f) {
 			currentScore = 1.0f;
 		}

@@ -35,7 +35,7 @@ public class Logo : MonoBehaviour {
 	}
 
 	void Start(){
-		if (((float)Screen.height/(float)Screen.width)>1.7f && Application.systemLanguage != SystemLanguage.Russian) {
+		if (((float)Screen.height/Screen.width)>1.7f && Application.systemLanguage != SystemLanguage.Russian) {
 			GameName.transform.localScale = new Vector3(0.85f,0.85f,1);
 		}
 		Invoke ("PlayLogoSound", 0.1f);

@@ -39,7 +39,7 @@ public class StarGamePanel : MonoBehaviour {
 
 	void Init()
 	{
-		LevelStructure lu = (MapManager.instance.levelPrefabs[SaveData.CurrentLevel] as GameObject).GetComponent<LevelStructure>();
+		LevelStructure lu = MapManager.instance.levelPrefabs[SaveData.CurrentLevel].GetComponent<LevelStructure>();
 
 		StarObject.SetActive(true);
 
