@@ -39,7 +39,7 @@ public class StarGamePanel : MonoBehaviour {
 
 	void Init()
 	{
-		LevelStructure lu = MapManager.instance.levelPrefabs[SaveData.CurrentLevel].GetComponent<LevelStructure>();
+		LevelStructure level = MapManager.instance.levelPrefabs[SaveData.CurrentLevel].GetComponent<LevelStructure>();
 
 		StarObject.SetActive(true);
 
@@ -55,23 +55,23 @@ public class StarGamePanel : MonoBehaviour {
 			int topstar = 0;
 			// topstar ends as the lowest star score not yet reached. With star2 2000, star3 5000
 			// and score 3000, the target is 5000; with score 1500, it is 2000.
-			if(score >= lu.ScoreStar3)
+			if(score >= level.ScoreStar3)
 			{
 				Heart3.SetActive(true);
 				StarObject.SetActive(false);
 			}else{
 				Heart3.SetActive(false);
-				topstar = lu.ScoreStar3;
+				topstar = level.ScoreStar3;
 			}
 			
-			if(score >= lu.ScoreStar2)
+			if(score >= level.ScoreStar2)
 			{
 				Heart2.SetActive(true);
 			}else{
 				Heart2.SetActive(false);
-				topstar = lu.ScoreStar2;
+				topstar = level.ScoreStar2;
 			}
-			if(score >= lu.ScoreStar3)
+			if(score >= level.ScoreStar3)
 			{
 				TargetText.text = LanguageManager.GetText("highscore") + " " + score;
 			}else{
@@ -84,10 +84,10 @@ public class StarGamePanel : MonoBehaviour {
 			Heart1.SetActive(false);
 			Heart2.SetActive(false);
 			Heart3.SetActive(false);
-			TargetText.text = LanguageManager.GetText("target") + " "  + lu.ScoreStar1;
+			TargetText.text = LanguageManager.GetText("target") + " "  + level.ScoreStar1;
 		}
 
-		int t = (int)lu.levelType;
+		int t = (int)level.levelType;
 
 		for(int i=0; i<LevelType.Length; i++)
 		{

@@ -39,25 +39,25 @@ public class WinPanel : MonoBehaviour {
 
 		SoundFxManager.instance.StopBGMusic();
 
-		// a is the win sound delay: 1 s plus 0.5 s per extra star, always 0.5 s after the last
+		// winSoundDelay: 1 s plus 0.5 s per extra star, always 0.5 s after the last
 		// star. With three stars, star 3 appears at 1.5 s and the sound plays at 2.0 s.
-		float a = 1f;
+		float winSoundDelay = 1f;
 		Invoke("ShowHeart1", 0.5f);
 		if(GameManager.instance.GetScore() >= LevelStructure.instance.ScoreStar2)
 		{
 			Invoke("ShowHeart2", 1f);
-			a += 0.5f;
+			winSoundDelay += 0.5f;
 		}
 
 		if(GameManager.instance.GetScore() >= LevelStructure.instance.ScoreStar3)
 		{
 			Invoke("ShowHeart3", 1.5f);
-			a += 0.5f;
+			winSoundDelay += 0.5f;
 		}
 
 
 			
-		SoundFxManager.instance.Invoke("PlayWinLevelSound", a);
+		SoundFxManager.instance.Invoke("PlayWinLevelSound", winSoundDelay);
 	}
 
 
