@@ -418,15 +418,11 @@ public class SaveData : MonoBehaviour {
 	
 	public static int GetLives(){
 		
-		long _time= GameUtility.instance.GetSystemTime();
-		
-		long needTime = fillAllLifeTime- _time ;
+		long needTime = fillAllLifeTime- GameUtility.instance.GetSystemTime() ;
 		if(needTime<0){
 			return maxLive;
 		}
-		int l = GetNeedTime(needTime); 
-		
-		int lives = maxLive - (l/getOneLiveSecs+1);
+		int lives = maxLive - (GetNeedTime(needTime)/getOneLiveSecs+1);
 		if(lives<0){
 			lives = 0;
 			
@@ -443,22 +439,18 @@ public class SaveData : MonoBehaviour {
 	}
 	
 	public static int GetLiveSecond(){
-		long _time= GameUtility.instance.GetSystemTime();
-		long needTime = fillAllLifeTime- _time ;
+		long needTime = fillAllLifeTime- GameUtility.instance.GetSystemTime() ;
 		
 		if(needTime<0){
 			return 0;
 		}
 		
-		int l = GetNeedTime(needTime);
-		return l%getOneLiveSecs;
+		return GetNeedTime(needTime)%getOneLiveSecs;
 	}
 	
 	public static int GetNeedTime(long needTime){
-		DateTime ti = new DateTime(needTime);
-		int l = ti.Second +ti.Minute*60+ti.Hour*60*60;
-		
-		return l;
+		DateTime time = new DateTime(needTime);
+		return time.Second +time.Minute*60+time.Hour*60*60;
 	}
 
 	public static int GetGolds(){
