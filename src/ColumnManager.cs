@@ -72,8 +72,7 @@ public class ColumnManager : MonoBehaviour
 			for (int j=0; j<gameColumns[i].playingObjectsScriptList.Count; j++)
 				if (gameColumns [i].playingObjectsScriptList [j] != null) {
 					gameColumns [i].AssignNeighbours ();
-					bool tempBool = ((PlayingObject)gameColumns [i].playingObjectsScriptList [j]).CheckIfNeedChange ();
-					if (tempBool) {
+					if (((PlayingObject)gameColumns [i].playingObjectsScriptList [j]).CheckIfNeedChange ()) {
 						reInitCount++;
 						((PlayingObject)gameColumns [i].playingObjectsScriptList [j]).Dest ();
 						gameColumns [i].playingObjectsScriptList [j] = null;
