@@ -174,7 +174,7 @@ namespace Tests
 			Gm.AddScore(3000);
 			RunOutOfMoves();
 			Shown("WinPanel");
-			Assert.True(Gm.bannerView2.IsShown); // the win banner of job 17
+			Assert.True(Gm.bannerView2.IsShown); // the win banner
 			Click("WinPanel/Next");
 			Until("GameMap");
 			Run(3);
